@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour{
+
+	static T instance;
+
+	public static T Instance {
+		get {
+			// Found on first access, or created on a new GameObject named after T. The result is
+			// not marked DontDestroyOnLoad here.
+			if (SingletonMonoBehaviour<T>.instance == null){
+				SingletonMonoBehaviour<T>.instance = FindObjectOfType(typeof(T)) as T;
+				if (SingletonMonoBehaviour<T>.instance == null){
+					GameObject gameObj = new GameObject();
+					gameObj.name = typeof(T).Name;
+					gameObj.AddComponent<T>();
+					SingletonMonoBehaviour<T>.instance = gameObj.GetComponent<T>();
+				}
+			}
+			return SingletonMonoBehaviour<T>.instance;
+		}
+	}
+}
