@@ -60,7 +60,7 @@ public class EvolutionDialog : MonoBehaviour {
 																		"Review",
 																		"Evolution", 1);
 												//remove cool time
-												GameData.Instance.saveData.lastPopFoodTime.Time = DateTime.Now.AddMinutes(-10000);
+												GameData.Instance.saveData.lastPopFoodTime.Time = System.DateTime.Now.AddMinutes(-10000);
 											}
 										});
 		}

@@ -18,7 +18,7 @@ public class SweetManager : MonoBehaviour
 	{
 		// First run: seed the sweet timer so time math has a valid start.
 		if (SingletonMonoBehaviour<GameData>.Instance.saveData.lastSweetTime.timeString == null) {
-			SingletonMonoBehaviour<GameData>.Instance.saveData.lastSweetTime.Time = DateTime.Now;
+			SingletonMonoBehaviour<GameData>.Instance.saveData.lastSweetTime.Time = System.DateTime.Now;
 			SingletonMonoBehaviour<GameData>.Instance.Save();
 		}
 
@@ -56,7 +56,7 @@ public class SweetManager : MonoBehaviour
 		// At 30 or more foods the pop clock keeps being pushed to now, so nothing spawns and no
 		// backlog builds.
 		if (SingletonMonoBehaviour<GameData>.Instance.saveData.foods.Count >= 30) {
-			SingletonMonoBehaviour<GameData>.Instance.saveData.lastPopFoodTime.Time = DateTime.Now;
+			SingletonMonoBehaviour<GameData>.Instance.saveData.lastPopFoodTime.Time = System.DateTime.Now;
 		}
 
 		if (SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId != 0) {
