@@ -56,7 +56,10 @@ namespace UnityEngine
 		/// <summary>Clears the whole world, as a fresh start of the player.</summary>
 		public static void Reset(string persistentDataPath)
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
+			foreach (GameObject go in objects) {
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear();
 			PlayerPrefs.DeleteAll();
 			Time.time = 0; frameCount = 0;
