@@ -160,7 +160,7 @@ public static class GameScenes
 
 		Pet pet = Go("Pet", charaBase).AddComponent<Pet>();
 		pet.transform.position = new Vector3(320, 250);
-		pet.gameObject.AddComponent<MoveTo>().Speed = 100;
+		pet.gameObject.AddComponent<MoveTo>().Speed = 150;
 		pet.gameObject.AddComponent<AreaMove>().area = petArea;
 		pet.gameObject.AddComponent<Animator>();
 		Btn("PetButton", pet.gameObject, pet.OnPushPet);
@@ -185,7 +185,7 @@ public static class GameScenes
 		Food f = food.AddComponent<Food>();
 		f.SellNumberLabelPrefab = sellLabel;
 		f.SellNumberLabelBase = sellLabelBase;
-		food.AddComponent<MoveTo>().Speed = 60;
+		food.AddComponent<MoveTo>().Speed = 120;
 		food.AddComponent<AreaMove>().area = foodArea;
 		food.AddComponent<Animator>();
 		TouchUpDrag touch = food.AddComponent<TouchUpDrag>();
@@ -193,7 +193,8 @@ public static class GameScenes
 		touch.OnTouchUpInside.AddListener(f.OnTouchUpInside);
 		Add<Chara>("Chara", food).gameObject.AddComponent<DepthOrder>().TargetTransform = food.transform;
 
-		SweetManager sweets = Fill(Go("SweetManager", canvas).AddComponent<SweetManager>());
+		SweetManager sweets = Add<SweetManager>("SweetManager", canvas);
+		sweets.TimeLabel = Add<Text>("TimeLabel", canvas);
 		sweets.sweet = Add<Sweet>("Sweet");
 		GameObject arrow = Go("Arrow", canvas);
 		sweets.Arrow = arrow.AddComponent<SpriteRenderer>();

@@ -33,7 +33,7 @@ public class AreaMove : MonoBehaviour {
    }
 
    public void OnMoveEnd(MoveTo moveTo) {
-      StartCoroutine("Move", moveTo);
+      StartCoroutine("move", moveTo);
    }
 
    public void Move() {

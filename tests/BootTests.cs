@@ -36,11 +36,7 @@ public class BootTests : GameTest
 		Save.ateFoods = new List<int> { 2, 219 };
 		Save.SetCollectionUnlock(5, 6, true);
 		Save.SetSweetUnlock(2, true);
-		GameData.Instance.Save();
-
-		PlayerLoop.Reset(Application.persistentDataPath);
-		GameScenes.Register();
-		Pet pet = Boot();
+		Pet pet = Reboot();
 
 		Assert.Equal(1234, Save.money);
 		Assert.Equal(3, Save.level);

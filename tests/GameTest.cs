@@ -45,6 +45,15 @@ public abstract class GameTest : IDisposable
 		return Find<Pet>();
 	}
 
+	/// <summary>Saves, then starts the game anew on the same save.</summary>
+	protected static Pet Reboot()
+	{
+		GameData.Instance.Save();
+		PlayerLoop.Reset(Application.persistentDataPath);
+		GameScenes.Register();
+		return Boot();
+	}
+
 	protected static void Load(string scene)
 	{
 		Application.LoadLevel(scene);
