@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -58,7 +59,7 @@ public abstract class GameTest : IDisposable
 	{
 		Application.LoadLevel(scene);
 		Until(() => Application.loadedLevelName == scene);
-		PlayerLoop.Step();
+		PlayerLoop.Run(2);
 	}
 
 	protected static UnityEngine.UI.Button Button(string path)
@@ -67,6 +68,13 @@ public abstract class GameTest : IDisposable
 		GameObject go = GameObject.Find(parts[0]);
 		Transform t = parts.Length > 1 ? go.transform.Find(string.Join("/", parts.Skip(1))) : go.transform;
 		return t.GetComponent<UnityEngine.UI.Button>();
+	}
+
+	/// <summary>Plays the phone's part: answers the last select dialog of that title.</summary>
+	protected void AnswerSelectDialog(string title, bool yes)
+	{
+		string id = Regex.Matches(Log, @"showSelectDialog\((\d+), " + title)[^1].Groups[1].Value;
+		Find<OsAdapter>().didSelectDialog("{\"complationId\":" + id + ",\"isYes\":" + (yes ? "true" : "false") + "}");
 	}
 
 	protected static void Press(string path)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -24,13 +23,6 @@ public class SellTests : GameTest
 		return Find<PetDialog>();
 	}
 
-	/// <summary>Presses Sell and returns the id of the select dialog the phone was asked to show.</summary>
-	string AskToSell()
-	{
-		Press("PetDialog/SellButton");
-		return Regex.Matches(Log, @"showSelectDialog\((\d+), ゆっくりを売る")[^1].Groups[1].Value;
-	}
-
 	[Fact]
 	public void APetSoldFromItsStatusIsPaidForAndStartsOver()
 	{
@@ -41,7 +33,8 @@ public class SellTests : GameTest
 		Assert.Equal("star03", status.Star.sprite.name);
 		Assert.True(status.SellButton.interactable);
 
-		Find<OsAdapter>().didSelectDialog("{\"complationId\":" + AskToSell() + ",\"isYes\":true}");
+		Press("PetDialog/SellButton");
+		AnswerSelectDialog("ゆっくりを売る", true);
 		Until(() => Application.loadedLevelName == "SellScene");
 		Until(() => Find<SellDialog>() != null);
 		PlayerLoop.Step();
@@ -65,7 +58,8 @@ public class SellTests : GameTest
 	{
 		RoomWithPet(9, 9, 3);
 		OpenStatus();
-		Find<OsAdapter>().didSelectDialog("{\"complationId\":" + AskToSell() + ",\"isYes\":false}");
+		Press("PetDialog/SellButton");
+		AnswerSelectDialog("ゆっくりを売る", false);
 		PlayerLoop.Run(120);
 
 		Assert.Equal("RoomScene", Application.loadedLevelName);
