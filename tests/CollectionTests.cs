@@ -4,12 +4,6 @@ using Xunit;
 
 public class CollectionTests : GameTest
 {
-	static void Arrive(string scene)
-	{
-		Until(() => Application.loadedLevelName == scene);
-		PlayerLoop.Run(2);
-	}
-
 	[Fact]
 	public void TheCollectionIsWalkedDownToOnePairAndBack()
 	{

@@ -58,6 +58,12 @@ public abstract class GameTest : IDisposable
 	protected static void Load(string scene)
 	{
 		Application.LoadLevel(scene);
+		Arrive(scene);
+	}
+
+	/// <summary>Waits for the scene and for the Start of what its own Start made.</summary>
+	protected static void Arrive(string scene)
+	{
 		Until(() => Application.loadedLevelName == scene);
 		PlayerLoop.Run(2);
 	}
