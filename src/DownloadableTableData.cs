@@ -34,8 +34,8 @@ public class DownloadableTableData<T> where T : new() {
 
       // Tripled quotes at a field edge are handled before the plain "" pass, so the edge quote is
       // not taken as part of an escape.
-      csvString = csvString.Replace(",\"\"\"", "\"" + doubleQuotEscape);
-      csvString = csvString.Replace("\"\"\",", doubleQuotEscape + "\"");
+      csvString = csvString.Replace(",\"\"\"", ",\"" + doubleQuotEscape);
+      csvString = csvString.Replace("\"\"\",", doubleQuotEscape + "\",");
       csvString = csvString.Replace("\"\"", doubleQuotEscape);
       var csvQuotSplit = csvString.Split(new char[]{'"'});
       // After splitting on quotes, odd-indexed pieces lie inside quoted fields. Only their commas
