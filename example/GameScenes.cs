@@ -22,7 +22,9 @@ public static class GameScenes
 		for (int rare = 1; rare <= 8; rare++) Art(string.Format("Images/star{0:00}", rare));
 		Art("Images/trans");
 		foreach (string se in new[] { "yu", "eat", "levelup", "sell" }) Resources.Register("Sounds/" + se, new AudioClip());
-		Resources.Register("Sounds/Sound", new AudioMixer("SE", "BGM"));
+		var mixer = new AudioMixer("SE", "BGM");
+		foreach (string volume in new[] { "SEVolume", "BGMVolume", "BGMSellVolume" }) mixer.SetFloat(volume, 0);
+		Resources.Register("Sounds/Sound", mixer);
 		Resources.Register("Prefabs/EvolutionEffect", PlayerLoop.Asset(() => {
 			Fadeout fade = Go("EvolutionEffect").AddComponent<Fadeout>();
 			fade.destroyWhenEnd = true;

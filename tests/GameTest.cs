@@ -30,6 +30,13 @@ public abstract class GameTest : IDisposable
 
 	protected static ref SaveData Save { get { return ref GameData.Instance.saveData; } }
 
+	protected static float Mixer(string name)
+	{
+		float value;
+		Resources.Load<UnityEngine.Audio.AudioMixer>("Sounds/Sound").GetFloat(name, out value);
+		return value;
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
 	protected static void Until(Func<bool> condition, int maxFrames = 6000)

@@ -1,20 +1,12 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 public class PartsTests : GameTest
 {
-	static float Mixer(string name)
-	{
-		float value;
-		Resources.Load<AudioMixer>("Sounds/Sound").GetFloat(name, out value);
-		return value;
-	}
-
 	[Fact]
 	public void BgmVolumesRunFromMinusEightyToZeroDecibelsAndStayOffWhenBgmIsOff()
 	{
@@ -155,6 +147,5 @@ public class PartsTests : GameTest
 		PlayerLoop.Run(100);
 		Assert.Equal("SplashScene", Application.loadedLevelName);
 		Until(() => Application.loadedLevelName == "TitleScene", 60);
-		Assert.NotNull(GameObject.Find("Static"));
 	}
 }

@@ -2,19 +2,11 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
 public class SettingTests : GameTest
 {
-	static float Mixer(string name)
-	{
-		float value;
-		Resources.Load<AudioMixer>("Sounds/Sound").GetFloat(name, out value);
-		return value;
-	}
-
 	[Fact]
 	public void SettingsSwitchTheSoundsAndShowTheHowToAndTheRecommendedApps()
 	{
