@@ -44,7 +44,7 @@ namespace UnityEngine
 		static List<Component> pendingAwake;
 		static bool atEndOfFrame;
 
-		public static int frameCount { get; private set; }
+		static int frameCount;
 
 		/// <summary>Makes an asset (a prefab): objects made inside stay out of the world.</summary>
 		public static T Asset<T>(Func<T> make)
