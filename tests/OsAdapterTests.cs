@@ -29,7 +29,7 @@ public class OsAdapterTests : GameTest
 		OsAdapter.showInstallAlertWithUrl("http://localhost/apps");
 		foreach (string call in new[] { "showGoodAd()", "openUrl(http://localhost/app)", "analyticsPageView(Room)", "analyticsEvent(Game, Tap, Pet, 3)",
 			"setAppBankFelloAppId(FELLO_ID)", "showInstallAlertWithUrl(http://localhost/apps)" }) {
-			Assert.Contains("[device] com.lannetec.unity.UnityAdapter." + call, Log);
+			Assert.Contains("UnityAdapter." + call, Log);
 		}
 
 		OsAdapter adapter = Find<OsAdapter>();

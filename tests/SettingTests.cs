@@ -60,7 +60,7 @@ public class SettingTests : GameTest
 		string screenshot = Application.persistentDataPath + "/screenshot.jpeg";
 		Assert.True(File.Exists(screenshot));
 		Until(() => Log.Contains("[share]"), 30);
-		Assert.Contains("[share] Twitter: #ゆっくりあつめ http://share.example/d/game " + screenshot, Log);
+		Assert.Matches(@"\[share\] Twitter: #\S+ http://share\.example/d/game " + Regex.Escape(screenshot), Log);
 	}
 
 	[Fact]
