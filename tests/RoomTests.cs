@@ -35,6 +35,21 @@ public class RoomTests : GameTest
 		return Reboot();
 	}
 
+	/// <summary>A pet of that kind, having eaten these nine foods, is fed a tenth (of kind 9) and
+	/// evolves.</summary>
+	static Pet EvolveOnATenthFood(int kind, params int[] eaten)
+	{
+		Boot();
+		Save.faceId = kind;
+		Save.acceId = kind;
+		Save.ateFoods = eaten.ToList();
+		Save.foods = new List<int> { 9 };
+		Pet pet = Reboot();
+		Tap(Foods.Single());
+		Until(() => Find<EvolutionDialog>() != null);
+		return pet;
+	}
+
 	[Fact]
 	public void TheRoomShowsThePetAndItsSavedFoodsWander()
 	{
@@ -144,13 +159,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void ThePetEvolvesAtItsLevelsExp()
 	{
-		Boot();
-		Save.ateFoods = Enumerable.Repeat(9, 9).ToList();
-		Save.foods = new List<int> { 9 };
-		Pet pet = Reboot();
-		Tap(Foods.Single());
-
-		Until(() => Find<EvolutionDialog>() != null);
+		Pet pet = EvolveOnATenthFood(0, Enumerable.Repeat(9, 9).ToArray());
 		Assert.Equal(9, Save.faceId);
 		Assert.Equal(9, Save.acceId);
 		Assert.Equal(2, Save.level);
@@ -170,15 +179,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheFaceOnlyTurnsRarerAndTheAccessoryComesFromAnotherEatenKind()
 	{
-		Boot();
-		Save.faceId = 9;
-		Save.acceId = 9;
-		Save.ateFoods = new List<int> { 5, 5, 5, 5, 5, 9, 9, 9, 9 };
-		Save.foods = new List<int> { 9 };
-		Reboot();
-		Tap(Foods.Single());
-
-		Until(() => Find<EvolutionDialog>() != null);
+		EvolveOnATenthFood(9, 5, 5, 5, 5, 5, 9, 9, 9, 9);
 		Assert.Equal(9, Save.faceId);
 		Assert.Equal(5, Save.acceId);
 	}
