@@ -74,6 +74,7 @@ public class DebugTests : GameTest
 	public void SerializeKeepsAValueInPlayerPrefs()
 	{
 		Serialize.Save("status", new Status { level = 3, names = new List<string> { "しろ" } });
+		Reboot();
 		Status status = Serialize.Load<Status>("status");
 		Assert.Equal(3, status.level);
 		Assert.Equal(new[] { "しろ" }, status.names);

@@ -23,6 +23,13 @@ public class SettingTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("SE", 1));
 		Assert.Equal(-80, Mixer("SEVolume"));
 		Assert.Equal(-80, Mixer("BGMVolume"));
+		Reboot();
+		Load("SettingScene");
+		table = Find<SettingTable>();
+		Assert.Equal("SE off", table.SELabel.text);
+		Assert.Equal("BGM off", table.BGMLabel.text);
+		Assert.Equal(-80, Mixer("SEVolume"));
+		Assert.Equal(-80, Mixer("BGMVolume"));
 		Press("SettingTable/SEButton");
 		Assert.Equal("SE on", table.SELabel.text);
 		Assert.Equal(0, Mixer("SEVolume"));

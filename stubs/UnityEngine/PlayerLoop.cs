@@ -61,12 +61,12 @@ namespace UnityEngine
 				foreach (Component c in go.components) c.destroyed = true;
 			}
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear();
-			PlayerPrefs.DeleteAll();
 			Time.time = 0; frameCount = 0;
 			Application.loadedLevelName = string.Empty;
 			Application.persistentDataPath = persistentDataPath;
 			Debug.isDebugBuild = false;
 			Directory.CreateDirectory(persistentDataPath);
+			PlayerPrefs.Read();
 		}
 
 		public static void Run(int frames)

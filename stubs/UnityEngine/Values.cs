@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -113,15 +114,27 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 
+	/// <summary>Kept in a file in persistentDataPath beside the save, as the phone keeps them between launches.</summary>
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-		public static void SetInt(string key, int value) { prefs[key] = value; }
+		static string file { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
+		public static void SetInt(string key, int value) { prefs[key] = value; Write(); }
 		public static int GetInt(string key, int defaultValue = 0) { object v; return prefs.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-		public static void SetString(string key, string value) { prefs[key] = value; }
+		public static void SetString(string key, string value) { prefs[key] = value; Write(); }
 		public static string GetString(string key) { object v; return prefs.TryGetValue(key, out v) && v is string s ? s : string.Empty; }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteAll() { prefs.Clear(); }
+
+		static void Write() { File.WriteAllText(file, JsonSerializer.Serialize(prefs)); }
+
+		/// <summary>The player's start: the prefs of persistentDataPath's file, if any, else none.</summary>
+		internal static void Read()
+		{
+			prefs.Clear();
+			if (!File.Exists(file)) return;
+			foreach (var pref in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)))
+				prefs[pref.Key] = pref.Value.ValueKind == JsonValueKind.Number ? (object)pref.Value.GetInt32() : pref.Value.GetString();
+		}
 	}
 
 	public static class Application
