@@ -119,6 +119,7 @@ public static class GameScenes
 		GameObject go = Go("Static");
 		go.AddComponent<SingleInstance>();
 		go.AddComponent<LevelingData>();
+		go.AddComponent<SoundManager>();
 		OsAdapter os = go.AddComponent<OsAdapter>();
 		os.aplinkId = "APLINK_ID";
 		os.gaiTrackId = "GA_TRACKING_ID";

@@ -24,12 +24,12 @@ public class SettingTests : GameTest
 		Assert.Equal(-80, Mixer("SEVolume"));
 		Assert.Equal(-80, Mixer("BGMVolume"));
 		Reboot();
+		Assert.Equal(-80, Mixer("SEVolume"));
+		Assert.Equal(-80, Mixer("BGMVolume"));
 		Load("SettingScene");
 		table = Find<SettingTable>();
 		Assert.Equal("SE off", table.SELabel.text);
 		Assert.Equal("BGM off", table.BGMLabel.text);
-		Assert.Equal(-80, Mixer("SEVolume"));
-		Assert.Equal(-80, Mixer("BGMVolume"));
 		Press("SettingTable/SEButton");
 		Assert.Equal("SE on", table.SELabel.text);
 		Assert.Equal(0, Mixer("SEVolume"));
