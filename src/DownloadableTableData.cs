@@ -41,13 +41,14 @@ public class DownloadableTableData<T> where T : new() {
       // After splitting on quotes, odd-indexed pieces lie inside quoted fields. Only their commas
       // and newlines are hidden from the splits below.
       for(var i = 1 ; i < csvQuotSplit.Length ; i+=2) {
-         csvQuotSplit[i] = csvQuotSplit[i].Replace(",", commaEscape).Replace("\n", newlineEscape);
+         csvQuotSplit[i] = csvQuotSplit[i].Replace(",", commaEscape).Replace("\r\n", newlineEscape).Replace("\n", newlineEscape);
       }
       // Joining with an empty string drops the quote characters.
       csvString = string.Join(string.Empty, csvQuotSplit);
       string[] delimitor = new string[]{"\r\n"};
-      // Rows end only at CRLF. Quoted newlines are restored as CRLF.
-      var lines = csvString.Split(delimitor, System.StringSplitOptions.None);
+      // Rows end only at CRLF; empty rows, such as the one after a final line break, are dropped.
+      // Quoted newlines are restored as CRLF.
+      var lines = csvString.Split(delimitor, System.StringSplitOptions.RemoveEmptyEntries);
 
       var valueDatas = new List<string>[lines.Length];
       for(var i = 0 ; i < lines.Length ; i++) {

@@ -111,4 +111,14 @@ public class DebugTests : GameTest
 			Assert.Equal("一行目\r\n二行目", table.datas[1].description);
 		}
 	}
+
+	[Fact]
+	public void ABundledTableEndingInALineBreakLoadsEveryRow()
+	{
+		Resources.Register("Datas/Trailing", new TextAsset { text = "ID,名前\r\n1,あめ\r\n3,クッキー\r\n" });
+		var table = new DownloadableSweetDataTableData();
+		IEnumerator load = table.Load(null, "Datas/Trailing", new Hashtable { { "ID", "id" }, { "名前", "name" } });
+		while (load.MoveNext()) { }
+		Assert.Equal(new[] { "あめ", "クッキー" }, table.datas.ConvertAll(d => d.name));
+	}
 }
