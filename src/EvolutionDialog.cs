@@ -78,7 +78,11 @@ public class EvolutionDialog : MonoBehaviour {
 		CharaBack.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-0", acceId));
 		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", faceId));
 		CharaFront.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-2", acceId));
-		CharaPupil.color = LevelingData.Instance.GetCharaData(acceId).GetPupilColor();
+		// An accessory id with no table row keeps the pupil colour authored in the prefab.
+		CharaData acceCharaData = LevelingData.Instance.GetCharaData(acceId);
+		if (acceCharaData != null){
+			CharaPupil.color = acceCharaData.GetPupilColor();
+		}
 		// Face id 0 hides the mouth and halves the back sprite's scale.
 		CharaMouth.enabled = (faceId != 0);
 		CharaBack.transform.localScale = (faceId == 0) ? new Vector3(.5f, .5f) : new Vector3(1f, 1f);

@@ -334,7 +334,7 @@ public class Pet : MonoBehaviour {
 		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", (object)faceId));
 		CharaFront.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-2", (object)acceId));
 		
-		CharaPupil.color = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(acceId).GetHDRPupilColor();
+		CharaPupil.color = GetCurrentAcceCharaData().GetHDRPupilColor();
 		
 		// Kind 0 has no mouth and is shown at half-size back art.
 		CharaMouth.enabled = faceId != 0;

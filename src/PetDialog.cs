@@ -85,7 +85,11 @@ public class PetDialog : MonoBehaviour {
 		CharaFront.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-2", (object)acceId));
 		
 		// Uses the plain pupil colour here, while the room and sell scenes use the HDR one.
-		CharaPupil.color = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(acceId).GetPupilColor();
+		// An accessory id with no table row keeps the pupil colour authored in the prefab.
+		CharaData acceData = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(acceId);
+		if(acceData != null){
+			CharaPupil.color = acceData.GetPupilColor();
+		}
 		
 		CharaMouth.enabled = faceId != 0;
 		

@@ -120,7 +120,7 @@ public class SellChara : MonoBehaviour {
 		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", (object)faceId));
 		CharaFront.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-2", (object)acceId));
 		
-		CharaPupil.color = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(acceId).GetHDRPupilColor();
+		CharaPupil.color = GetCurrentAcceCharaData().GetHDRPupilColor();
 
 		CharaMouth.enabled = (faceId != 0);
 	}

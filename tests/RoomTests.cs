@@ -207,6 +207,29 @@ public class RoomTests : GameTest
 	}
 
 	[Fact]
+	public void ASavedAccessoryWithNoTableRowStillLaysOutThePetAndItsDialogs()
+	{
+		Boot();
+		Save.acceId = 99;
+		Pet pet = Reboot();
+		Assert.Equal("1(0/50)", pet.LevelLabel.text);
+
+		Press("StatusButton/Button");
+		Until(() => Find<PetDialog>() != null);
+		PlayerLoop.Step();
+		Assert.False(Find<PetDialog>().CharaMouth.enabled);
+
+		Application.LoadLevelAdditive("EvolutionDialog");
+		Until(() => Find<EvolutionDialog>() != null);
+		PlayerLoop.Step();
+		Assert.False(Find<EvolutionDialog>().CharaMouth.enabled);
+		Assert.Equal(0.5f, Find<EvolutionDialog>().CharaBack.transform.localScale.x);
+
+		Load("SellScene");
+		Assert.Equal("1(0/50)", Find<SellChara>().LevelLabel.text);
+	}
+
+	[Fact]
 	public void ADraggedOutFoodIsSoldOnce()
 	{
 		Pet pet = RoomWithFoods(3);
