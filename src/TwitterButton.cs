@@ -12,10 +12,13 @@ public class TwitterButton : MonoBehaviour
 	{
 		string filename = "screenshot.jpeg";
 		var filepath = Application.persistentDataPath + "/" + filename;
+		// The last share's file is removed first, so the wait below sees only this capture.
+		System.IO.File.Delete(filepath);
 		Application.CaptureScreenshot(filename); // Application.persistentDataPathを付けなくても、自動で付けてくれます。
-		// Fixed wait for the capture to be written; if it is slower, the post may reference a
-		// missing or partial file.
-		yield return new WaitForSeconds(0.1f);
+		// The capture is written after the frame, however long that takes; the post waits for it.
+		do {
+			yield return new WaitForSeconds(0.1f);
+		} while (!System.IO.File.Exists(filepath));
 		
 		GoogleAnalytics.Client.SendEventHit ("Share", "Twitter", Application.loadedLevelName, 1);
 		SocialConnector.PostMessage(SocialConnector.ServiceType.Twitter, "#ゆっくりあつめ", "http://share.example/d/game", filepath);
