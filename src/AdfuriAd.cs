@@ -101,7 +101,11 @@ public class AdfuriAd : MonoBehaviour {
 
     string GetAppId ()
     {
+#if UNITY_IPHONE
+        return appIdIOS;
+#else
         return appIdAndroid;
+#endif
     }
 
     static Vector2 GetAdSize (AdfuriAd.AdType adType_)
