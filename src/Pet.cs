@@ -88,10 +88,10 @@ public class Pet : MonoBehaviour {
 
 		// The food is removed from the saved list and logged as eaten before saving, so a restart
 		// after this point never shows it again.
-		SingletonMonoBehaviour<GameData>.Instance.saveData.foods.Remove(food.foodId);
+		GameData.Instance.saveData.foods.Remove(food.foodId);
 
-		SingletonMonoBehaviour<GameData>.Instance.saveData.ateFoods.Add(food.foodId);
-		SingletonMonoBehaviour<GameData>.Instance.Save();
+		GameData.Instance.saveData.ateFoods.Add(food.foodId);
+		GameData.Instance.Save();
 		
 		GoogleAnalytics.Client.SendEventHit("Game", "FoodEat", food.foodId.ToString("N3"), 1);
 		
@@ -111,7 +111,7 @@ public class Pet : MonoBehaviour {
 		LevelData levelData = GetCurrentLevelData();
 
 		// Each eaten food counts as 5 exp, so a level needing 50 exp evolves on the tenth food.
-		if(SingletonMonoBehaviour<GameData>.Instance.saveData.ateFoods.Count * 5 >= levelData.exp){
+		if(GameData.Instance.saveData.ateFoods.Count * 5 >= levelData.exp){
 
 			// 進化
 			yield return StartCoroutine(evolution ());
@@ -149,7 +149,7 @@ public class Pet : MonoBehaviour {
 			
 			// BGM fades out over the same 3 seconds as the colour fade and fades back in
 			// afterwards.
-			SingletonMonoBehaviour<SoundManager>.Instance.BGMVolume = 1 - t / duration;
+			SoundManager.Instance.BGMVolume = 1 - t / duration;
 			
 			yield return new WaitForEndOfFrame();
 		}
@@ -180,7 +180,7 @@ public class Pet : MonoBehaviour {
 			CharaPupil.color = Color.Lerp(Color.white, pupilColor, t / duration);
 			EvolutionBlack.color = Color.Lerp(new Color(0, 0, 0, 0.5f), new Color(0, 0, 0, 0), t / duration);
 			
-			SingletonMonoBehaviour<SoundManager>.Instance.BGMVolume = t / duration;
+			SoundManager.Instance.BGMVolume = t / duration;
 			
 			yield return new WaitForEndOfFrame();
 		}
@@ -198,17 +198,17 @@ public class Pet : MonoBehaviour {
 	}
 
 	public void Reset() {
-		int faceId = SingletonMonoBehaviour<GameData>.Instance.saveData.faceId;
-		int acceId = SingletonMonoBehaviour<GameData>.Instance.saveData.acceId;
+		int faceId = GameData.Instance.saveData.faceId;
+		int acceId = GameData.Instance.saveData.acceId;
 		
-		CharaData faceData = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(faceId);
-		CharaData acceData = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(acceId);
+		CharaData faceData = LevelingData.Instance.GetCharaData(faceId);
+		CharaData acceData = LevelingData.Instance.GetCharaData(acceId);
 		if(faceData == null || acceData == null){
 			return;
 		}
 		
-		RareData faceRare = SingletonMonoBehaviour<LevelingData>.Instance.GetRareData(faceData.rare);
-		RareData acceRare = SingletonMonoBehaviour<LevelingData>.Instance.GetRareData(acceData.rare);
+		RareData faceRare = LevelingData.Instance.GetRareData(faceData.rare);
+		RareData acceRare = LevelingData.Instance.GetRareData(acceData.rare);
 		
 		int money = 0;
 		
@@ -218,20 +218,20 @@ public class Pet : MonoBehaviour {
 			// A pet whose face and accessory are the same kind is worth four times the face price
 			// per level above 1; otherwise both prices are summed. Level 1 always gives 0, e.g.
 			// price 100 at level 3 gives 800 matched or (100+acce)*2 mixed.
-			money = faceRare.price * 4 * (SingletonMonoBehaviour<GameData>.Instance.saveData.level - 1);
+			money = faceRare.price * 4 * (GameData.Instance.saveData.level - 1);
 		}else{
-			money = (faceRare.price + acceRare.price) * (SingletonMonoBehaviour<GameData>.Instance.saveData.level - 1);
+			money = (faceRare.price + acceRare.price) * (GameData.Instance.saveData.level - 1);
 		}
 		
-		SingletonMonoBehaviour<GameData>.Instance.saveData.money += money;
+		GameData.Instance.saveData.money += money;
 		// Goes back to kind 0 at level 1 with no eaten food, and saves after the refund.
-		SingletonMonoBehaviour<GameData>.Instance.saveData.faceId = 0;
-		SingletonMonoBehaviour<GameData>.Instance.saveData.acceId = 0;
-		SingletonMonoBehaviour<GameData>.Instance.saveData.level = 1;
+		GameData.Instance.saveData.faceId = 0;
+		GameData.Instance.saveData.acceId = 0;
+		GameData.Instance.saveData.level = 1;
 		
-		SingletonMonoBehaviour<GameData>.Instance.saveData.ateFoods.Clear();
+		GameData.Instance.saveData.ateFoods.Clear();
 		
-		SingletonMonoBehaviour<GameData>.Instance.Save();
+		GameData.Instance.Save();
 		
 		LayoutPetChara ();
 		LayoutStatus ();
@@ -240,26 +240,26 @@ public class Pet : MonoBehaviour {
 	// 次のレベルのゆっくりと進化する
 	private void EvolutionCharaToNext() {
 		
-		SingletonMonoBehaviour<GameData>.Instance.saveData.faceId = GetNextFaceId();
-		SingletonMonoBehaviour<GameData>.Instance.saveData.acceId = GetNextAcceId();
+		GameData.Instance.saveData.faceId = GetNextFaceId();
+		GameData.Instance.saveData.acceId = GetNextAcceId();
 		
-		SingletonMonoBehaviour<GameData>.Instance.saveData.level ++;
+		GameData.Instance.saveData.level ++;
 		
 		// Starts a new list rather than clearing, because GetNextFaceId and GetNextAcceId have
 		// already read the old one.
-		SingletonMonoBehaviour<GameData>.Instance.saveData.ateFoods = new List<int>();
+		GameData.Instance.saveData.ateFoods = new List<int>();
 		
-		SingletonMonoBehaviour<GameData>.Instance.saveData.SetCollectionUnlock(SingletonMonoBehaviour<GameData>.Instance.saveData.faceId, SingletonMonoBehaviour<GameData>.Instance.saveData.acceId, true);
+		GameData.Instance.saveData.SetCollectionUnlock(GameData.Instance.saveData.faceId, GameData.Instance.saveData.acceId, true);
 		
-		SingletonMonoBehaviour<GameData>.Instance.Save();
+		GameData.Instance.Save();
 		
-		GoogleAnalytics.Client.SendEventHit("GameEvolution", SingletonMonoBehaviour<GameData>.Instance.saveData.faceId.ToString("N3"),  SingletonMonoBehaviour<GameData>.Instance.saveData.acceId.ToString("N3"), 1);
+		GoogleAnalytics.Client.SendEventHit("GameEvolution", GameData.Instance.saveData.faceId.ToString("N3"),  GameData.Instance.saveData.acceId.ToString("N3"), 1);
 		
 	}
 
 	private int GetNextFaceId () {
 		int max = 0;
-		foreach (CharaData data in SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas) {
+		foreach (CharaData data in LevelingData.Instance.charaDatas.datas) {
 			max = Mathf.Max(max, data.id);
 		}
 		
@@ -270,12 +270,12 @@ public class Pet : MonoBehaviour {
 			rates[i] = 0;
 		}
 		
-		foreach (int foodId in SingletonMonoBehaviour<GameData>.Instance.saveData.ateFoods) {
+		foreach (int foodId in GameData.Instance.saveData.ateFoods) {
 			rates[foodId] ++;
 		}
 		
 		for (int i = 1; i < rates.Length; i++) {
-			CharaData data = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(i);
+			CharaData data = LevelingData.Instance.GetCharaData(i);
 			if(data == null){continue;}
 			
 			// Weight is the count eaten divided by rarity: three of a rare-3 food weigh 1, the
@@ -285,13 +285,13 @@ public class Pet : MonoBehaviour {
 		
 		int returnFaceId = RandomRate.Get(rates);
 		
-		CharaData currentChara = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(SingletonMonoBehaviour<GameData>.Instance.saveData.faceId);
+		CharaData currentChara = LevelingData.Instance.GetCharaData(GameData.Instance.saveData.faceId);
 		
-		CharaData nextChara = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(returnFaceId);
+		CharaData nextChara = LevelingData.Instance.GetCharaData(returnFaceId);
 		// The face only changes toward a strictly rarer kind; an equal or lower draw keeps the
 		// current face.
 		if (nextChara.rare <= currentChara.rare) {
-			return SingletonMonoBehaviour<GameData>.Instance.saveData.faceId; 
+			return GameData.Instance.saveData.faceId; 
 		} else {
 			return returnFaceId;
 		}
@@ -299,10 +299,10 @@ public class Pet : MonoBehaviour {
 	
 	private int GetNextAcceId () {
 		List<int> preAcceIds = new List<int> ();
-		foreach (int foodId in SingletonMonoBehaviour<GameData>.Instance.saveData.ateFoods) {
+		foreach (int foodId in GameData.Instance.saveData.ateFoods) {
 			if(!preAcceIds.Contains(foodId)){
 				// 顔と同じIDは除外
-				if(foodId == SingletonMonoBehaviour<GameData>.Instance.saveData.faceId){continue;}
+				if(foodId == GameData.Instance.saveData.faceId){continue;}
 				
 				preAcceIds.Add(foodId);
 			}
@@ -310,12 +310,12 @@ public class Pet : MonoBehaviour {
 		
 		// 候補が無ければもともと同じ種
 		if (preAcceIds.Count == 0) {
-			return SingletonMonoBehaviour<GameData>.Instance.saveData.faceId;
+			return GameData.Instance.saveData.faceId;
 		}
 		
 		List<float> rates = new List<float> ();
 		foreach (int preAcceId in preAcceIds) {
-			CharaData chara = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(preAcceId);
+			CharaData chara = LevelingData.Instance.GetCharaData(preAcceId);
 			
 			// Each distinct eaten kind is weighted by 1/rarity no matter how many times it was
 			// eaten.
@@ -327,8 +327,8 @@ public class Pet : MonoBehaviour {
 	}
 	
 	public void LayoutPetChara() {
-		int faceId = SingletonMonoBehaviour<GameData>.Instance.saveData.faceId;
-		int acceId = SingletonMonoBehaviour<GameData>.Instance.saveData.acceId;
+		int faceId = GameData.Instance.saveData.faceId;
+		int acceId = GameData.Instance.saveData.acceId;
 		
 		CharaBack.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-0", (object)acceId));
 		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", (object)faceId));
@@ -346,16 +346,16 @@ public class Pet : MonoBehaviour {
 		CharaData faceData = GetCurrentFaceCharaData();
 		CharaData acceData = GetCurrentAcceCharaData();
 		
-		NameLabel.text = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaName(faceData.id, acceData.id);
+		NameLabel.text = LevelingData.Instance.GetCharaName(faceData.id, acceData.id);
 		
-		int level = SingletonMonoBehaviour<GameData>.Instance.saveData.level;
-		int current = SingletonMonoBehaviour<GameData>.Instance.saveData.ateFoods.Count;
+		int level = GameData.Instance.saveData.level;
+		int current = GameData.Instance.saveData.ateFoods.Count;
 		int max = GetCurrentLevelData().exp;
 		
 		// Shows exp as eaten count times 5 against the level's exp target, e.g. "3(20/50)".
 		LevelLabel.text = string.Format ("{0}({1}/{2})", level, current*5, max);
 		
-		MoneyLabel.text = string.Format ("{0:###,#0}",  SingletonMonoBehaviour<GameData>.Instance.saveData.money);
+		MoneyLabel.text = string.Format ("{0:###,#0}",  GameData.Instance.saveData.money);
 	}
 
 	////////////////////  GETTER  ////////////////////
@@ -363,43 +363,43 @@ public class Pet : MonoBehaviour {
 	// 現在の進化レベルからLevelDataを返す
 	public LevelData GetCurrentLevelData() {
 		
-		foreach(LevelData levelData in SingletonMonoBehaviour<LevelingData>.Instance.levelDatas.datas){
+		foreach(LevelData levelData in LevelingData.Instance.levelDatas.datas){
 			
-			if(levelData.level == SingletonMonoBehaviour<GameData>.Instance.saveData.level){
+			if(levelData.level == GameData.Instance.saveData.level){
 				return levelData;
 			}
 		}
 		
 		// Levelデータに現在の進化レベルのものが存在しない
-		return SingletonMonoBehaviour<LevelingData>.Instance.levelDatas.datas[SingletonMonoBehaviour<LevelingData>.Instance.levelDatas.datas.Count - 1];
+		return LevelingData.Instance.levelDatas.datas[LevelingData.Instance.levelDatas.datas.Count - 1];
 	}
 	
 	// 現在の進化レベルのFaceからCharaDataを返す
 	public CharaData GetCurrentFaceCharaData() {
 		
-		foreach(CharaData charaData in SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas){
+		foreach(CharaData charaData in LevelingData.Instance.charaDatas.datas){
 			
-			if(charaData.id == SingletonMonoBehaviour<GameData>.Instance.saveData.faceId){
+			if(charaData.id == GameData.Instance.saveData.faceId){
 				return charaData;
 			}
 		}
 		
 		// 該当するCharaDataが存在しない
-		return SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas[0];
+		return LevelingData.Instance.charaDatas.datas[0];
 	}
 	
 	
 	// 現在の進化レベルのAcceからCharaDataを返す
 	public CharaData GetCurrentAcceCharaData() {
 		
-		foreach(CharaData charaData in SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas){
+		foreach(CharaData charaData in LevelingData.Instance.charaDatas.datas){
 			
-			if(charaData.id == SingletonMonoBehaviour<GameData>.Instance.saveData.acceId){
+			if(charaData.id == GameData.Instance.saveData.acceId){
 				return charaData;
 			}
 		}
 		
 		// 該当するCharaDataが存在しない
-		return SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas[0];
+		return LevelingData.Instance.charaDatas.datas[0];
 	}
 }

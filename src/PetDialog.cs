@@ -18,34 +18,34 @@ public class PetDialog : MonoBehaviour {
 
 	void Start(){
 
-		int faceId = SingletonMonoBehaviour<GameData>.Instance.saveData.faceId;
-		int acceId = SingletonMonoBehaviour<GameData>.Instance.saveData.acceId;
+		int faceId = GameData.Instance.saveData.faceId;
+		int acceId = GameData.Instance.saveData.acceId;
 		
 		LayoutChara();
 
 		// ステータス表示
-		CharaData faceData = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(faceId);
-		CharaData acceData = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(acceId);
+		CharaData faceData = LevelingData.Instance.GetCharaData(faceId);
+		CharaData acceData = LevelingData.Instance.GetCharaData(acceId);
 		
 		if(faceData == null || acceData == null){
 			return;
 		}
 
-		RareData faceRare = SingletonMonoBehaviour<LevelingData>.Instance.GetRareData(faceData.rare);
-		RareData acceRare = SingletonMonoBehaviour<LevelingData>.Instance.GetRareData(acceData.rare);
+		RareData faceRare = LevelingData.Instance.GetRareData(faceData.rare);
+		RareData acceRare = LevelingData.Instance.GetRareData(acceData.rare);
 
 
 		int price = 0;
 		
-		string name = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaName(faceData.id, acceData.id);
+		string name = LevelingData.Instance.GetCharaName(faceData.id, acceData.id);
 
 		if(faceData.id == acceData.id){
-			price = faceRare.price * 4 * (SingletonMonoBehaviour<GameData>.Instance.saveData.level - 1);
+			price = faceRare.price * 4 * (GameData.Instance.saveData.level - 1);
 		}else{
-			price = (faceRare.price + acceRare.price) * (SingletonMonoBehaviour<GameData>.Instance.saveData.level - 1);
+			price = (faceRare.price + acceRare.price) * (GameData.Instance.saveData.level - 1);
 		}
 
-		NameLabel.text = string.Format ("{0}　レベル{1}", name, SingletonMonoBehaviour<GameData>.Instance.saveData.level);
+		NameLabel.text = string.Format ("{0}　レベル{1}", name, GameData.Instance.saveData.level);
 		PriceLabel.text = string.Format ("現在の価格：{0:###,#0}銭", price);
 
 		// Rounds the average rarity half up: rarities 2 and 3 give (5.5)/2 = 2.75, truncated to 2;
@@ -55,7 +55,7 @@ public class PetDialog : MonoBehaviour {
 		Star.sprite = GetStarSprite(rare);
 
 		// A level 1 pet sells for 0, so selling is disabled.
-		if(SingletonMonoBehaviour<GameData>.Instance.saveData.level <= 1){
+		if(GameData.Instance.saveData.level <= 1){
 			SellButton.interactable = false;
 		}
 	}
@@ -77,8 +77,8 @@ public class PetDialog : MonoBehaviour {
 	}
 
 	public void LayoutChara() {
-		int faceId = SingletonMonoBehaviour<GameData>.Instance.saveData.faceId;
-		int acceId = SingletonMonoBehaviour<GameData>.Instance.saveData.acceId;
+		int faceId = GameData.Instance.saveData.faceId;
+		int acceId = GameData.Instance.saveData.acceId;
 		
 		CharaBack.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-0", (object)acceId));
 		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", (object)faceId));
@@ -86,7 +86,7 @@ public class PetDialog : MonoBehaviour {
 		
 		// Uses the plain pupil colour here, while the room and sell scenes use the HDR one.
 		// An accessory id with no table row keeps the pupil colour authored in the prefab.
-		CharaData acceData = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaData(acceId);
+		CharaData acceData = LevelingData.Instance.GetCharaData(acceId);
 		if(acceData != null){
 			CharaPupil.color = acceData.GetPupilColor();
 		}

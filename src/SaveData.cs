@@ -83,7 +83,7 @@ public struct SaveData {
 
 	public void OnLoad() {
 		int max = 0;
-		foreach(SweetData data in SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas){
+		foreach(SweetData data in LevelingData.Instance.sweetDatas.datas){
 			max = Mathf.Max(max, data.id);
 		}
 		// Grows the unlock list to cover every sweet id in the data, since older saves hold fewer
@@ -120,7 +120,7 @@ public struct SaveData {
 	public bool GetSweetUnlock(int sweetId) {
 
 		int max = 0;
-		foreach(SweetData data in SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas){
+		foreach(SweetData data in LevelingData.Instance.sweetDatas.datas){
 			max = Mathf.Max(max, data.id);
 		}
 		for(int i = sweetUnlocks.Count; i < max + 1; i ++){

@@ -33,12 +33,12 @@ public class SellChara : MonoBehaviour {
 		// BGMを徐々に小さくする
 		float duration = 0.5f;
 		for (float t = 0; t < duration; t += Time.deltaTime) {
-			SingletonMonoBehaviour<SoundManager>.Instance.BGMVolume = 1 - t / duration;
+			SoundManager.Instance.BGMVolume = 1 - t / duration;
 			
 			yield return new WaitForEndOfFrame();
 		}
 		// The sell track comes up at once after the room BGM has faded out.
-		SingletonMonoBehaviour<SoundManager>.Instance.BGMSellVolume = 1;
+		SoundManager.Instance.BGMSellVolume = 1;
 
 
 		yield return new WaitForSeconds (1.5f);
@@ -53,11 +53,11 @@ public class SellChara : MonoBehaviour {
 		ShockVoiceImage.gameObject.AddComponent<Fadeout>();
 		ShockVoiceImage.GetComponent<Fadeout>().fadeTime = 1f;
 
-		foreach(SweetData sweetData in SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas){
+		foreach(SweetData sweetData in LevelingData.Instance.sweetDatas.datas){
 			
 			// Ends on the last sweet whose food id matches the face; if none match, the image and
 			// name stay as set up earlier.
-			if(sweetData.foodId == SingletonMonoBehaviour<GameData>.Instance.saveData.faceId){
+			if(sweetData.foodId == GameData.Instance.saveData.faceId){
 				SweetImage.sprite = Resources.Load<Sprite> (string.Format("Images/Sweets/sweet{0:00}", sweetData.id));
 				NameLabel.text = sweetData.name;
 			}
@@ -73,7 +73,7 @@ public class SellChara : MonoBehaviour {
 	
 	void Update(){
 		// Redrawn every frame so money added by the sell dialog shows at once.
-		MoneyLabel.text = string.Format ("{0:###,#0}",  SingletonMonoBehaviour<GameData>.Instance.saveData.money);
+		MoneyLabel.text = string.Format ("{0:###,#0}",  GameData.Instance.saveData.money);
 	}
 
 	public void End(){
@@ -85,14 +85,14 @@ public class SellChara : MonoBehaviour {
 		// BGMを徐々に小さくする
 		float duration = 0.5f;
 		for (float t = 0; t < duration; t += Time.deltaTime) {
-			SingletonMonoBehaviour<SoundManager>.Instance.BGMSellVolume = 1 - t / duration;
+			SoundManager.Instance.BGMSellVolume = 1 - t / duration;
 			
 			yield return new WaitForEndOfFrame();
 		}
 		
 		// BGMを徐々に大きくする
 		for (float t = 0; t < duration; t += Time.deltaTime) {
-			SingletonMonoBehaviour<SoundManager>.Instance.BGMVolume = t / duration;
+			SoundManager.Instance.BGMVolume = t / duration;
 			
 			yield return new WaitForEndOfFrame();
 		}
@@ -112,8 +112,8 @@ public class SellChara : MonoBehaviour {
 	////////////////////  PUBLIC METHOD  ////////////////////
 	
 	public void LayoutPetChara() {
-		int faceId = SingletonMonoBehaviour<GameData>.Instance.saveData.faceId;
-		int acceId = SingletonMonoBehaviour<GameData>.Instance.saveData.acceId;
+		int faceId = GameData.Instance.saveData.faceId;
+		int acceId = GameData.Instance.saveData.acceId;
 
 		
 		CharaBack.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-0", (object)acceId));
@@ -129,15 +129,15 @@ public class SellChara : MonoBehaviour {
 		CharaData faceData = GetCurrentFaceCharaData();
 		CharaData acceData = GetCurrentAcceCharaData();
 		
-		NameLabel.text = SingletonMonoBehaviour<LevelingData>.Instance.GetCharaName(faceData.id, acceData.id);
+		NameLabel.text = LevelingData.Instance.GetCharaName(faceData.id, acceData.id);
 		
-		int level = SingletonMonoBehaviour<GameData>.Instance.saveData.level;
-		int current = SingletonMonoBehaviour<GameData>.Instance.saveData.ateFoods.Count;
+		int level = GameData.Instance.saveData.level;
+		int current = GameData.Instance.saveData.ateFoods.Count;
 		int max = GetCurrentLevelData().exp;
 		
 		LevelLabel.text = string.Format ("{0}({1}/{2})", level, current*5, max);
 
-		MoneyLabel.text = string.Format ("{0:###,#0}",  SingletonMonoBehaviour<GameData>.Instance.saveData.money);
+		MoneyLabel.text = string.Format ("{0:###,#0}",  GameData.Instance.saveData.money);
 	}
 	
 	////////////////////  GETTER  ////////////////////
@@ -145,44 +145,44 @@ public class SellChara : MonoBehaviour {
 	// 現在の進化レベルからLevelDataを返す
 	public LevelData GetCurrentLevelData() {
 		
-		foreach(LevelData levelData in SingletonMonoBehaviour<LevelingData>.Instance.levelDatas.datas){
+		foreach(LevelData levelData in LevelingData.Instance.levelDatas.datas){
 			
-			if(levelData.level == SingletonMonoBehaviour<GameData>.Instance.saveData.level){
+			if(levelData.level == GameData.Instance.saveData.level){
 				return levelData;
 			}
 		}
 		
 		// Levelデータに現在の進化レベルのものが存在しない
-		return SingletonMonoBehaviour<LevelingData>.Instance.levelDatas.datas[SingletonMonoBehaviour<LevelingData>.Instance.levelDatas.datas.Count - 1];
+		return LevelingData.Instance.levelDatas.datas[LevelingData.Instance.levelDatas.datas.Count - 1];
 	}
 	
 	// 現在の進化レベルのFaceからCharaDataを返す
 	public CharaData GetCurrentFaceCharaData() {
 		
-		foreach(CharaData charaData in SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas){
+		foreach(CharaData charaData in LevelingData.Instance.charaDatas.datas){
 			
-			if(charaData.id == SingletonMonoBehaviour<GameData>.Instance.saveData.faceId){
+			if(charaData.id == GameData.Instance.saveData.faceId){
 				return charaData;
 			}
 		}
 		
 		// 該当するCharaDataが存在しない
-		return SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas[0];
+		return LevelingData.Instance.charaDatas.datas[0];
 	}
 	
 	
 	// 現在の進化レベルのAcceからCharaDataを返す
 	public CharaData GetCurrentAcceCharaData() {
 		
-		foreach(CharaData charaData in SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas){
+		foreach(CharaData charaData in LevelingData.Instance.charaDatas.datas){
 			
-			if(charaData.id == SingletonMonoBehaviour<GameData>.Instance.saveData.acceId){
+			if(charaData.id == GameData.Instance.saveData.acceId){
 				return charaData;
 			}
 		}
 		
 		// 該当するCharaDataが存在しない
-		return SingletonMonoBehaviour<LevelingData>.Instance.charaDatas.datas[0];
+		return LevelingData.Instance.charaDatas.datas[0];
 	}
 
 	public string GetRandomVoiceString(){

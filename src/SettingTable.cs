@@ -18,19 +18,19 @@ public class SettingTable : MonoBehaviour
 	private void LayoutVolumeLabel ()
 	{
 		// Labels read the persisted flags, so they must be refreshed after each toggle.
-		SELabel.text = SingletonMonoBehaviour<SoundManager>.Instance.EnabledSE ? "SE on" : "SE off";
-		BGMLabel.text = SingletonMonoBehaviour<SoundManager>.Instance.EnabledBGM ? "BGM on" : "BGM off";
+		SELabel.text = SoundManager.Instance.EnabledSE ? "SE on" : "SE off";
+		BGMLabel.text = SoundManager.Instance.EnabledBGM ? "BGM on" : "BGM off";
 	}
 
 	public void OnPushSEButton ()
 	{
-		SingletonMonoBehaviour<SoundManager>.Instance.EnabledSE = !SingletonMonoBehaviour<SoundManager>.Instance.EnabledSE;
+		SoundManager.Instance.EnabledSE = !SoundManager.Instance.EnabledSE;
 		LayoutVolumeLabel();
 	}
 
 	public void OnPushBGMButton ()
 	{
-		SingletonMonoBehaviour<SoundManager>.Instance.EnabledBGM = !SingletonMonoBehaviour<SoundManager>.Instance.EnabledBGM;
+		SoundManager.Instance.EnabledBGM = !SoundManager.Instance.EnabledBGM;
 		LayoutVolumeLabel();
 	}
 

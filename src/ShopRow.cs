@@ -19,7 +19,7 @@ public class ShopRow : MonoBehaviour
 		// Matches on data id against Row, while ShopTable assigns Row as a list index, so both
 		// agree only when ids equal list positions. With no match sweetData stays null and Layout
 		// throws.
-		foreach (SweetData data in SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas) {
+		foreach (SweetData data in LevelingData.Instance.sweetDatas.datas) {
 			if (data.id == Row) {
 				sweetData = data;
 			}
@@ -30,15 +30,15 @@ public class ShopRow : MonoBehaviour
 	void Update ()
 	{
 		// Re-evaluated every frame so buttons enable as soon as money changes elsewhere.
-		MakeButton.interactable = (SingletonMonoBehaviour<GameData>.Instance.saveData.money >= sweetData.unlockPrice);
-		PutButton.interactable = (SingletonMonoBehaviour<GameData>.Instance.saveData.money >= sweetData.buyPrice);
+		MakeButton.interactable = (GameData.Instance.saveData.money >= sweetData.unlockPrice);
+		PutButton.interactable = (GameData.Instance.saveData.money >= sweetData.buyPrice);
 	}
 
 	private void Layout ()
 	{
 		SweetImage.sprite = GetSweetSprite(sweetData.id);
 		// An unlockPrice of zero counts as unlocked even without a saved unlock flag.
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.GetSweetUnlock(sweetData.id) || sweetData.unlockPrice == 0) {
+		if (GameData.Instance.saveData.GetSweetUnlock(sweetData.id) || sweetData.unlockPrice == 0) {
 			DescriptionLabel.text = sweetData.description;
 			PriceLabel.text = string.Format("{0}\n銭", sweetData.buyPrice);
 			Color color;
@@ -59,20 +59,20 @@ public class ShopRow : MonoBehaviour
 			// Locked sweets are shown as a black silhouette.
 			SweetImage.color = Color.black; 
 		}
-		MakeButton.interactable = (SingletonMonoBehaviour<GameData>.Instance.saveData.money >= sweetData.unlockPrice);
-		PutButton.interactable = (SingletonMonoBehaviour<GameData>.Instance.saveData.money >= sweetData.buyPrice);
+		MakeButton.interactable = (GameData.Instance.saveData.money >= sweetData.unlockPrice);
+		PutButton.interactable = (GameData.Instance.saveData.money >= sweetData.buyPrice);
 	}
 
 	public void OnPushPutButton ()
 	{
 		// Checked again here because money may have dropped since the button was enabled.
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.money < sweetData.buyPrice) {
+		if (GameData.Instance.saveData.money < sweetData.buyPrice) {
 			return;
 		}
 
 		// A sweetId of 0 means nothing is placed; otherwise the dialog warns that the current
 		// sweet is replaced.
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId == 0) {
+		if (GameData.Instance.saveData.sweetId == 0) {
 			OsAdapter.showSelectDialog(
 				"あまあまを置く",
 				"あまあまを置くには「銭」を消費します。よろしいですか？",
@@ -104,26 +104,26 @@ public class ShopRow : MonoBehaviour
 	public void PutSweet ()
 	{
 		// Both timers restart so duration and food popping count from the new placement.
-		SingletonMonoBehaviour<GameData>.Instance.saveData.money -= sweetData.buyPrice;
-		SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId = sweetData.id;
-		SingletonMonoBehaviour<GameData>.Instance.saveData.lastSweetTime.Time = System.DateTime.Now;
-		SingletonMonoBehaviour<GameData>.Instance.saveData.lastPopFoodTime.Time = System.DateTime.Now;
-		SingletonMonoBehaviour<GameData>.Instance.Save();
+		GameData.Instance.saveData.money -= sweetData.buyPrice;
+		GameData.Instance.saveData.sweetId = sweetData.id;
+		GameData.Instance.saveData.lastSweetTime.Time = System.DateTime.Now;
+		GameData.Instance.saveData.lastPopFoodTime.Time = System.DateTime.Now;
+		GameData.Instance.Save();
 		// The room is reloaded before the analytics hit; saveData is still readable afterwards.
 		Application.LoadLevel("RoomScene");
-		GoogleAnalytics.Client.SendEventHit ("Game", "PutSweet", SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId.ToString("N3"), 1);
+		GoogleAnalytics.Client.SendEventHit ("Game", "PutSweet", GameData.Instance.saveData.sweetId.ToString("N3"), 1);
 	}
 
 	public void OnPushMakeButton ()
 	{
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.money < sweetData.unlockPrice) {
+		if (GameData.Instance.saveData.money < sweetData.unlockPrice) {
 			return;
 		}
 
 		// The unlock is paid and saved before Layout switches the row to its buy state.
-		SingletonMonoBehaviour<GameData>.Instance.saveData.money -= sweetData.unlockPrice;
-		SingletonMonoBehaviour<GameData>.Instance.saveData.SetSweetUnlock(sweetData.id, true);
-		SingletonMonoBehaviour<GameData>.Instance.Save();
+		GameData.Instance.saveData.money -= sweetData.unlockPrice;
+		GameData.Instance.saveData.SetSweetUnlock(sweetData.id, true);
+		GameData.Instance.Save();
 
 		Layout();
 	}

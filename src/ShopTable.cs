@@ -13,8 +13,8 @@ public class ShopTable : MonoBehaviour
 
 	public void OnPushStarButton(int rare)
 	{
-		SingletonMonoBehaviour<GameData>.Instance.saveData.shopTabRare = rare;
-		SingletonMonoBehaviour<GameData>.Instance.Save();
+		GameData.Instance.saveData.shopTabRare = rare;
+		GameData.Instance.Save();
 		LayoutTable();
 	}
 
@@ -24,7 +24,7 @@ public class ShopTable : MonoBehaviour
 		for (int i = 0; i < 8; i++) {
 			int rare = (int)(i + 1);
 			Button button = StarButtons[i];
-			button.interactable = (rare != SingletonMonoBehaviour<GameData>.Instance.saveData.shopTabRare);
+			button.interactable = (rare != GameData.Instance.saveData.shopTabRare);
 		}
 
 		// 初期化
@@ -32,20 +32,20 @@ public class ShopTable : MonoBehaviour
 			Destroy(child.gameObject);
 		}
 		
-		for (int index = 0; index < SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas.Count; index++) {
+		for (int index = 0; index < LevelingData.Instance.sweetDatas.datas.Count; index++) {
 			// A buyPrice of 0 marks a sweet that cannot be bought in the shop.
-			if (SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas[index].buyPrice == 0) {
+			if (LevelingData.Instance.sweetDatas.datas[index].buyPrice == 0) {
 				// 買えない
 				continue;
 			}
 
-			if (SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas[index].rare != SingletonMonoBehaviour<GameData>.Instance.saveData.shopTabRare) {
+			if (LevelingData.Instance.sweetDatas.datas[index].rare != GameData.Instance.saveData.shopTabRare) {
 				// 現在表示してるレアじゃない
 				continue;
 			}
 
 			// Sweets with a special unlock condition are hidden from the shop.
-			if (SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas[index].unlockOrderFaceId != 0 || SingletonMonoBehaviour<LevelingData>.Instance.sweetDatas.datas[index].unlockOrderNum != 0) {
+			if (LevelingData.Instance.sweetDatas.datas[index].unlockOrderFaceId != 0 || LevelingData.Instance.sweetDatas.datas[index].unlockOrderNum != 0) {
 				// 特殊開放条件がある場合は表示しない
 				continue;
 			}

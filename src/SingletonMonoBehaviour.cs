@@ -8,16 +8,16 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour{
 		get {
 			// Found on first access, or created on a new GameObject named after T. The result is
 			// not marked DontDestroyOnLoad here.
-			if (SingletonMonoBehaviour<T>.instance == null){
-				SingletonMonoBehaviour<T>.instance = FindObjectOfType(typeof(T)) as T;
-				if (SingletonMonoBehaviour<T>.instance == null){
+			if (instance == null){
+				instance = FindObjectOfType(typeof(T)) as T;
+				if (instance == null){
 					GameObject gameObj = new GameObject();
 					gameObj.name = typeof(T).Name;
 					gameObj.AddComponent<T>();
-					SingletonMonoBehaviour<T>.instance = gameObj.GetComponent<T>();
+					instance = gameObj.GetComponent<T>();
 				}
 			}
-			return SingletonMonoBehaviour<T>.instance;
+			return instance;
 		}
 	}
 }

@@ -76,7 +76,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 		AudioMixer masterMixer = Resources.Load<AudioMixer>("Sounds/Sound");
 		// A disabled channel is muted at -80 dB; an enabled one is reset to 0 dB, discarding any
 		// custom volume.
-		masterMixer.SetFloat("SEVolume", SingletonMonoBehaviour<SoundManager>.Instance.EnabledSE ? 0 : -80);
-		masterMixer.SetFloat("BGMVolume", SingletonMonoBehaviour<SoundManager>.Instance.EnabledBGM ? 0 : -80);
+		masterMixer.SetFloat("SEVolume", SoundManager.Instance.EnabledSE ? 0 : -80);
+		masterMixer.SetFloat("BGMVolume", SoundManager.Instance.EnabledBGM ? 0 : -80);
 	}
 }

@@ -17,55 +17,55 @@ public class SweetManager : MonoBehaviour
 	void Awake ()
 	{
 		// First run: seed the sweet timer so time math has a valid start.
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.lastSweetTime.timeString == null) {
-			SingletonMonoBehaviour<GameData>.Instance.saveData.lastSweetTime.Time = System.DateTime.Now;
-			SingletonMonoBehaviour<GameData>.Instance.Save();
+		if (GameData.Instance.saveData.lastSweetTime.timeString == null) {
+			GameData.Instance.saveData.lastSweetTime.Time = System.DateTime.Now;
+			GameData.Instance.Save();
 		}
 
 		RestoreFoods();
-		sweet.SweetId = SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId;
-		Arrow.gameObject.SetActive(SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId == 0);
+		sweet.SweetId = GameData.Instance.saveData.sweetId;
+		Arrow.gameObject.SetActive(GameData.Instance.saveData.sweetId == 0);
 	}
 
 	void Start ()
 	{
 		DialogManager.Instance.SetLabel("はい", "いいえ", "OK");
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.tutorial == 0) {
+		if (GameData.Instance.saveData.tutorial == 0) {
 			DialogManager.Instance.ShowSubmitDialog("あそびかた", "寄ってくるゆっくりをタップしよう！ゆっくりが成長するよ！成長したゆっくりは売ることもできるよ！", (bool b) => {
 			});
-			SingletonMonoBehaviour<GameData>.Instance.saveData.tutorial = 1;
-			SingletonMonoBehaviour<GameData>.Instance.Save();
+			GameData.Instance.saveData.tutorial = 1;
+			GameData.Instance.Save();
 		}
 	}
 
 	// Update is called once per frame
 	void Update ()
 	{
-		SweetData data = SingletonMonoBehaviour<LevelingData>.Instance.GetSweetData(SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId);
-		TimeSpan ts = SingletonMonoBehaviour<GameData>.Instance.saveData.lastSweetTime.Time.Subtract(System.DateTime.Now);
+		SweetData data = LevelingData.Instance.GetSweetData(GameData.Instance.saveData.sweetId);
+		TimeSpan ts = GameData.Instance.saveData.lastSweetTime.Time.Subtract(System.DateTime.Now);
 		// Remaining seconds equal start time plus duration minus now; the added 0.99 rounds the
 		// display up so it does not show a shortened minute.
 		double totalSec = ts.TotalSeconds + data.duration + 0.99f; // 10分未満でぬかれないように
 		
 		// An expired sweet is cleared in memory only; this path does not call Save.
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId != 0 && totalSec < 0) {
-			SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId = 0;
+		if (GameData.Instance.saveData.sweetId != 0 && totalSec < 0) {
+			GameData.Instance.saveData.sweetId = 0;
 			sweet.SweetId = 0;
 		}
 
 		// At 30 or more foods the pop clock keeps being pushed to now, so nothing spawns and no
 		// backlog builds.
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.foods.Count >= 30) {
-			SingletonMonoBehaviour<GameData>.Instance.saveData.lastPopFoodTime.Time = System.DateTime.Now;
+		if (GameData.Instance.saveData.foods.Count >= 30) {
+			GameData.Instance.saveData.lastPopFoodTime.Time = System.DateTime.Now;
 		}
 
-		if (SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId != 0) {
+		if (GameData.Instance.saveData.sweetId != 0) {
 			TimeLabel.text = string.Format("{0}:{1:00}", (int)totalSec / 60, (int)totalSec % 60);
 		} else {
 			TimeLabel.text = string.Empty;
 		}
 
-		TimeSpan ts2 = System.DateTime.Now.Subtract(SingletonMonoBehaviour<GameData>.Instance.saveData.lastPopFoodTime.Time);
+		TimeSpan ts2 = System.DateTime.Now.Subtract(GameData.Instance.saveData.lastPopFoodTime.Time);
 		double totalSec2 = ts2.TotalSeconds;
 		
 		// Depends on GetSweetData returning data even for sweetId 0.
@@ -73,14 +73,14 @@ public class SweetManager : MonoBehaviour
 			PopFood();
 		}
 
-		Arrow.gameObject.SetActive(SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId == 0);
+		Arrow.gameObject.SetActive(GameData.Instance.saveData.sweetId == 0);
 	}
 
 	public void PopFood ()
 	{
 		// Advances by one interval from the last pop instead of jumping to now, so time missed
 		// while away pops one food per frame until caught up.
-		SingletonMonoBehaviour<GameData>.Instance.saveData.lastPopFoodTime.Time = SingletonMonoBehaviour<GameData>.Instance.saveData.lastPopFoodTime.Time.AddSeconds(GetCurrentSweetData().foodInterval);
+		GameData.Instance.saveData.lastPopFoodTime.Time = GameData.Instance.saveData.lastPopFoodTime.Time.AddSeconds(GetCurrentSweetData().foodInterval);
 		
 		SweetData sweetData = GetCurrentSweetData();
 		List<int> rareIndexes = new List<int>();
@@ -89,7 +89,7 @@ public class SweetManager : MonoBehaviour
 
 		// ふつう以下
 		for (int rare = 1; rare < sweetData.rare; rare++) {
-			List<CharaData> charaData = SingletonMonoBehaviour<LevelingData>.Instance.GetCharasFromRare(rare);
+			List<CharaData> charaData = LevelingData.Instance.GetCharasFromRare(rare);
 			foreach (CharaData data in charaData) {
 				// Each chara of rarity r gets weight 3^-r, for example 1/3 for rarity 1 and 1/9
 				// for rarity 2, so lower rarities dominate.
@@ -109,8 +109,8 @@ public class SweetManager : MonoBehaviour
 
 		int foodId = rareIndexes[RandomRate.Get(prizes.ToArray())];
 		
-		SingletonMonoBehaviour<GameData>.Instance.saveData.foods.Add(foodId);
-		SingletonMonoBehaviour<GameData>.Instance.Save();
+		GameData.Instance.saveData.foods.Add(foodId);
+		GameData.Instance.Save();
 		
 		GameObject food1 = (GameObject)Instantiate(FoodPrefab);
 		food1.transform.parent = CharaBase.transform;
@@ -127,7 +127,7 @@ public class SweetManager : MonoBehaviour
 
 	public void RestoreFoods ()
 	{
-		foreach (int foodId in SingletonMonoBehaviour<GameData>.Instance.saveData.foods) {
+		foreach (int foodId in GameData.Instance.saveData.foods) {
 			GameObject food = (GameObject)Instantiate(FoodPrefab);
 			food.transform.parent = CharaBase.transform;
 			food.SetActive(true);
@@ -145,7 +145,7 @@ public class SweetManager : MonoBehaviour
 
 	public SweetData GetCurrentSweetData ()
 	{
-		SweetData data = SingletonMonoBehaviour<LevelingData>.Instance.GetSweetData(SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId);
+		SweetData data = LevelingData.Instance.GetSweetData(GameData.Instance.saveData.sweetId);
 		return data;
 	}
 

@@ -6,8 +6,8 @@ public class TabButton : MonoBehaviour
 	{
 		// Sets sweet 2 and backdates the pop clock by 10 minutes so food can pop right away;
 		// nothing here saves.
-		SingletonMonoBehaviour<GameData>.Instance.saveData.sweetId = 2;
-		SingletonMonoBehaviour<GameData>.Instance.saveData.lastSweetTime.Time = System.DateTime.Now;
-		SingletonMonoBehaviour<GameData>.Instance.saveData.lastPopFoodTime.Time = System.DateTime.Now.AddMinutes(-10);
+		GameData.Instance.saveData.sweetId = 2;
+		GameData.Instance.saveData.lastSweetTime.Time = System.DateTime.Now;
+		GameData.Instance.saveData.lastPopFoodTime.Time = System.DateTime.Now.AddMinutes(-10);
 	}
 }
