@@ -45,7 +45,7 @@ public class AdfuriAd : MonoBehaviour {
             return;
         }
 
-        Vector2 pos = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
+        Vector2 pos = Camera.main.WorldToScreenPoint(transform.position);
         // Unity screen points start at the bottom-left, so y is flipped to measure from the top.
         pos.y = Screen.height - pos.y;
         Vector2 adSizeAD = GetAdSize(adType);

@@ -52,7 +52,7 @@ public class Food : MonoBehaviour {
 		//売れたゆっくりの売却価格を支払う
 		CharaData foodCharaData = LevelingData.Instance.GetCharaData(foodId);
 
-		GameObject numberObj = (GameObject)Instantiate(SellNumberLabelPrefab);
+		GameObject numberObj = Instantiate(SellNumberLabelPrefab);
 		// For example, a price of 1234 shows as "+1,234銭".
 		numberObj.GetComponentInChildren<Text>().text = string.Format("+{0:###,#0}銭", foodCharaData.sellPrice);
 		numberObj.transform.position = transform.position;

@@ -169,7 +169,7 @@ public class MessageController : MonoBehaviour {
 			// delivered_at is Unix seconds in UTC; for example 86400 becomes 1970/1/2 0:00:00 UTC
 			// before conversion to local time.
 			System.DateTime timeEpoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-			String dateString = timeEpoch.AddSeconds((double)message.delivered_at).ToLocalTime().ToString("yyyy/M/d H:mm:ss");
+			String dateString = timeEpoch.AddSeconds(message.delivered_at).ToLocalTime().ToString("yyyy/M/d H:mm:ss");
 
 			bool isRead = (message.read == 1);
 

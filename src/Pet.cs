@@ -154,7 +154,7 @@ public class Pet : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 		
-		GameObject effectObject = (GameObject)	Instantiate(Resources.Load<GameObject>("Prefabs/EvolutionEffect"));
+		GameObject effectObject = Instantiate(Resources.Load<GameObject>("Prefabs/EvolutionEffect"));
 		effectObject.transform.position = transform.position;
 		
 		yield return new WaitForSeconds(1.5f);
@@ -330,9 +330,9 @@ public class Pet : MonoBehaviour {
 		int faceId = GameData.Instance.saveData.faceId;
 		int acceId = GameData.Instance.saveData.acceId;
 		
-		CharaBack.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-0", (object)acceId));
-		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", (object)faceId));
-		CharaFront.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-2", (object)acceId));
+		CharaBack.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-0", acceId));
+		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", faceId));
+		CharaFront.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-2", acceId));
 		
 		CharaPupil.color = GetCurrentAcceCharaData().GetHDRPupilColor();
 		

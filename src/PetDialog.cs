@@ -80,9 +80,9 @@ public class PetDialog : MonoBehaviour {
 		int faceId = GameData.Instance.saveData.faceId;
 		int acceId = GameData.Instance.saveData.acceId;
 		
-		CharaBack.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-0", (object)acceId));
-		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", (object)faceId));
-		CharaFront.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-2", (object)acceId));
+		CharaBack.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-0", acceId));
+		CharaFace.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-1", faceId));
+		CharaFront.sprite = Resources.Load<Sprite>(string.Format("Images/Charas/pet{0:00}-2", acceId));
 		
 		// Uses the plain pupil colour here, while the room and sell scenes use the HDR one.
 		// An accessory id with no table row keeps the pupil colour authored in the prefab.

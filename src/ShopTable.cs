@@ -22,7 +22,7 @@ public class ShopTable : MonoBehaviour
 	{
 		// Assumes exactly eight star buttons, with index i mapping to rarity i + 1.
 		for (int i = 0; i < 8; i++) {
-			int rare = (int)(i + 1);
+			int rare = i + 1;
 			Button button = StarButtons[i];
 			button.interactable = (rare != GameData.Instance.saveData.shopTabRare);
 		}
@@ -50,7 +50,7 @@ public class ShopTable : MonoBehaviour
 				continue;
 			}
 
-			GameObject row = (GameObject)Instantiate(RowPrefab);
+			GameObject row = Instantiate(RowPrefab);
 			row.GetComponent<ShopRow>().Row = index;
 			row.transform.SetParent(transform);
 		}

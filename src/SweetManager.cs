@@ -112,7 +112,7 @@ public class SweetManager : MonoBehaviour
 		GameData.Instance.saveData.foods.Add(foodId);
 		GameData.Instance.Save();
 		
-		GameObject food1 = (GameObject)Instantiate(FoodPrefab);
+		GameObject food1 = Instantiate(FoodPrefab);
 		food1.transform.parent = CharaBase.transform;
 		food1.SetActive(true);
 		Food food = food1.GetComponent<Food>();
@@ -128,7 +128,7 @@ public class SweetManager : MonoBehaviour
 	public void RestoreFoods ()
 	{
 		foreach (int foodId in GameData.Instance.saveData.foods) {
-			GameObject food = (GameObject)Instantiate(FoodPrefab);
+			GameObject food = Instantiate(FoodPrefab);
 			food.transform.parent = CharaBase.transform;
 			food.SetActive(true);
 			Food foo = food.GetComponent<Food>();

@@ -20,7 +20,7 @@ public class UnlockTable : MonoBehaviour
             if (LevelingData.Instance.sweetDatas.datas[i].unlockOrderFaceId == 0 && 
                 LevelingData.Instance.sweetDatas.datas[i].unlockOrderNum == 0) continue; // 最初から手に入るあまあまは非表示
 
-            GameObject obj = (GameObject)GameObject.Instantiate(RowPrefab);
+            GameObject obj = GameObject.Instantiate(RowPrefab);
             obj.GetComponent<UnlockRow>().Row = i;
             obj.transform.SetParent(transform);
         }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
