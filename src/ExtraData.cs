@@ -12,9 +12,8 @@ public class ExtraData : SingletonMonoBehaviour<ExtraData> {
 	List<Hashtable> extras;
 
 	public ExtraData(){
-		List<Hashtable> _extras = new List<Hashtable>();
-		_extras.Add(new Hashtable());
-		extras = _extras;
+		extras = new List<Hashtable>();
+		extras.Add(new Hashtable());
 	}
 
 	void Awake(){

@@ -46,13 +46,11 @@ public class MessageController : MonoBehaviour {
 
 	public MessageController()
 	{
-		List<ViewState> states = new List<ViewState>();
+		viewStates = new List<ViewState>();
 
-		states.Add(new ViewState("OpenLauncher", "CloseLauncher", true));
-		states.Add(new ViewState("OpenList", "CloseList", true));
-		states.Add(new ViewState("OpenDetail", "CloseDetail", true));
-
-		viewStates = states;
+		viewStates.Add(new ViewState("OpenLauncher", "CloseLauncher", true));
+		viewStates.Add(new ViewState("OpenList", "CloseList", true));
+		viewStates.Add(new ViewState("OpenDetail", "CloseDetail", true));
 	}
 
 	// Use this for initialization

@@ -67,10 +67,9 @@ public struct SaveData {
 		// 食べ物一覧
 		foods = new List<int>();
 		
-		List<bool> tmpSweetUnlocks = new List<bool> ();
-		tmpSweetUnlocks.Add (true);
-		tmpSweetUnlocks.Add (false);
-		this.sweetUnlocks = tmpSweetUnlocks;
+		this.sweetUnlocks = new List<bool> ();
+		this.sweetUnlocks.Add (true);
+		this.sweetUnlocks.Add (false);
 		
 		ateFoods = new List<int>();
 		

@@ -29,7 +29,6 @@ public class Serialize {
 
 		string data = PlayerPrefs.GetString(prefKey);
 		MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(data));
-		T deserializedStatus = (T) binaryFormatter.Deserialize(memoryStream);
-		return deserializedStatus;
+		return (T) binaryFormatter.Deserialize(memoryStream);
 	}
 }

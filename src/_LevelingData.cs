@@ -269,8 +269,7 @@ public class LevelingData : SingletonMonoBehaviour<LevelingData> {
 		if (index < 0){
 			return null;
 		}
-		CharaData goalChara = charaDatas.datas[index];
-		return goalChara;
+		return charaDatas.datas[index];
 	}
 
 	public RareData GetRareData(int rare){
