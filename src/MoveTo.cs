@@ -67,11 +67,10 @@ public class MoveTo : MonoBehaviour
 
 		var diff = TargetPosition - transform.position;
 		var sqrMagnitude = diff.sqrMagnitude;
-		// Despite its name this is the per-frame distance, not its square; it is squared in the
-		// comparison below. For example Speed 10 and deltaTime 0.02 give 0.2, so snapping happens
-		// within 0.2 units (sqrMagnitude ≤ 0.04).
-		var sqrMovePerFrame = Speed * Time.deltaTime;
-		if (sqrMagnitude <= sqrMovePerFrame * sqrMovePerFrame) {
+		// The per-frame distance is squared in the comparison below. For example Speed 10 and
+		// deltaTime 0.02 give 0.2, so snapping happens within 0.2 units (sqrMagnitude ≤ 0.04).
+		var distancePerFrame = Speed * Time.deltaTime;
+		if (sqrMagnitude <= distancePerFrame * distancePerFrame) {
 			// Snapping avoids overshooting the target; OnMoveEnd then runs on every frame in which
 			// this branch is reached.
 			transform.position = TargetPosition;

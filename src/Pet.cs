@@ -49,11 +49,10 @@ public class Pet : MonoBehaviour {
 
 	void Update(){
 		if (!GetComponent<MoveTo> ().TargetPosition.Equals (transform.position)) {
-			float targetY = GetComponent<MoveTo>().TargetPosition.x;
+			float targetX = GetComponent<MoveTo>().TargetPosition.x;
 			float localScale = 1.0f + (transform.position.y - 250) / -1500;
-			// Flipping x to negative mirrors the sprite so it faces the side it is walking toward;
-			// the value compared against is the target's x.
-			transform.localScale = new Vector3(localScale * (transform.position.x < targetY ? -1 : 1), localScale, 1);
+			// Flipping x to negative mirrors the sprite so it faces the side it is walking toward.
+			transform.localScale = new Vector3(localScale * (transform.position.x < targetX ? -1 : 1), localScale, 1);
 		}
 	}
 	

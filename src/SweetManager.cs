@@ -65,11 +65,11 @@ public class SweetManager : MonoBehaviour
 			TimeLabel.text = string.Empty;
 		}
 
-		TimeSpan ts2 = System.DateTime.Now.Subtract(GameData.Instance.saveData.lastPopFoodTime.Time);
-		double totalSec2 = ts2.TotalSeconds;
+		TimeSpan sincePop = System.DateTime.Now.Subtract(GameData.Instance.saveData.lastPopFoodTime.Time);
+		double sincePopSec = sincePop.TotalSeconds;
 		
 		// Depends on GetSweetData returning data even for sweetId 0.
-		if (totalSec2 >= GetCurrentSweetData().foodInterval) {
+		if (sincePopSec >= GetCurrentSweetData().foodInterval) {
 			PopFood();
 		}
 
@@ -112,14 +112,14 @@ public class SweetManager : MonoBehaviour
 		GameData.Instance.saveData.foods.Add(foodId);
 		GameData.Instance.Save();
 		
-		GameObject food1 = Instantiate(FoodPrefab);
-		food1.transform.parent = CharaBase.transform;
-		food1.SetActive(true);
-		Food food = food1.GetComponent<Food>();
+		GameObject foodObject = Instantiate(FoodPrefab);
+		foodObject.transform.parent = CharaBase.transform;
+		foodObject.SetActive(true);
+		Food food = foodObject.GetComponent<Food>();
 		food.foodId = foodId;
 		
 		// Picks one of the two pop areas with equal odds.
-		food1.transform.position = FoodPopAreas[RandomRate.Get(new float[] {
+		foodObject.transform.position = FoodPopAreas[RandomRate.Get(new float[] {
 			0.5f, 0.5f
 		})].GetRandomPosition();
 		food.GetComponent<AreaMove>().Move();
@@ -128,17 +128,17 @@ public class SweetManager : MonoBehaviour
 	public void RestoreFoods ()
 	{
 		foreach (int foodId in GameData.Instance.saveData.foods) {
-			GameObject food = Instantiate(FoodPrefab);
-			food.transform.parent = CharaBase.transform;
-			food.SetActive(true);
-			Food foo = food.GetComponent<Food>();
-			foo.foodId = foodId;
-			foo.transform.position = GameObject.Find("FoodWalkArea").GetComponent<RandomPositionArea>().GetRandomPosition();
-			AreaMove am = foo.GetComponent<AreaMove>();
+			GameObject foodObject = Instantiate(FoodPrefab);
+			foodObject.transform.parent = CharaBase.transform;
+			foodObject.SetActive(true);
+			Food food = foodObject.GetComponent<Food>();
+			food.foodId = foodId;
+			food.transform.position = GameObject.Find("FoodWalkArea").GetComponent<RandomPositionArea>().GetRandomPosition();
+			AreaMove am = food.GetComponent<AreaMove>();
 			// About half of restored foods start moving without waiting, spreading them out; the
 			// flag is reset after Move.
 			am.noWaitMove = (UnityEngine.Random.value > 0.5f);
-			foo.GetComponent<AreaMove>().Move();
+			food.GetComponent<AreaMove>().Move();
 			am.noWaitMove = false;
 		}
 	}
