@@ -38,7 +38,7 @@ public class MessageController : MonoBehaviour {
 
 	private FelloPush fello;
 
-	private int currentIndex = 0;
+	private int currentIndex = ViewState.IndexLauncher;
 
 	// MessageDetailに遷移する前に、遷移したいメッセージのmessage_idをここにセットする
 	private string currentMessageId;
@@ -71,7 +71,7 @@ public class MessageController : MonoBehaviour {
 	/// </summary>
 	public void OpenView(int index)
 	{
-		if(index <= 0 || index > viewStates.Count)
+		if(index <= ViewState.IndexLauncher || index > viewStates.Count)
 		{
 			throw new ArgumentException("view index out of range", "index");
 		}
@@ -116,7 +116,7 @@ public class MessageController : MonoBehaviour {
 	/// </summary>
 	public void CloseView()
 	{
-		if(currentIndex <= 0)
+		if(currentIndex <= ViewState.IndexLauncher)
 		{
 			return;
 		}
